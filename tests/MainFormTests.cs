@@ -5,6 +5,7 @@ using Xunit;
 
 namespace klipboardtranslator
 {
+    [Collection("translate page")]
     public class MainFormTests
     {
         //the form as the program makes it, with a way to hand it the hotkey message
@@ -42,6 +43,24 @@ namespace klipboardtranslator
                 form.PressHotkey(0);
                 Assert.Equal("No text copied in Clipboard", form.Lines[0]);
                 Assert.Equal(arrUsage, form.Lines.Skip(form.Lines.Length - arrUsage.Length));
+            }
+        }
+
+        [Fact]
+        public void HotkeyTranslatesClipboardAndStacks()
+        {
+            using (HotkeyForm form = new HotkeyForm())
+            {
+                string[] arrUsage = form.Lines;
+                Clipboard.SetText("El gato es negro.");
+                form.PressHotkey(0);
+                Assert.Equal("The cat is black.", form.Lines[0]);
+                Assert.Equal(arrUsage, form.Lines.Skip(form.Lines.Length - arrUsage.Length));
+
+                Clipboard.SetText("Buenos días.");
+                form.PressHotkey(0);
+                Assert.Equal("Good morning.", form.Lines[0]);
+                Assert.Equal("The cat is black.", form.Lines[2]);
             }
         }
 
