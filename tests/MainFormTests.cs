@@ -69,10 +69,10 @@ namespace klipboardtranslator
         {
             using (HotkeyForm form = new HotkeyForm())
             {
-                string strBefore = form.Controls["tbxMain"].Text;
+                string[] arrBefore = form.Lines;
                 Clipboard.Clear();
                 form.PressHotkey(1);
-                Assert.Equal(strBefore, form.Controls["tbxMain"].Text);
+                Assert.Equal(arrBefore, form.Lines);
             }
         }
     }
