@@ -58,11 +58,14 @@ namespace klipboardtranslator
             // appended as given, for example "auto|en".
             string strLinkToSend = strTranslationLinkStart + HttpUtility.UrlEncode(strInput) + strTranslationLinkEnd + strLanguagePair;
 
-            WebClient objWebClient = new WebClient();
-            // The page is decoded as UTF-8 to match the ie=UTF8 parameter in the request, so
-            // non-Latin source text comes back intact.
-            objWebClient.Encoding = Encoding.UTF8;
-            string strContents = objWebClient.DownloadString(strLinkToSend);
+            string strContents;
+            using (WebClient objWebClient = new WebClient())
+            {
+                // The page is decoded as UTF-8 to match the ie=UTF8 parameter in the request, so
+                // non-Latin source text comes back intact.
+                objWebClient.Encoding = Encoding.UTF8;
+                strContents = objWebClient.DownloadString(strLinkToSend);
+            }
 
             //check if the HTML contains the delimiters
             bool BIsHtmlOk = true;
@@ -114,10 +117,11 @@ namespace klipboardtranslator
             {
                 charActive = input[i];
 
-                // The '<' switches writing off before the character is copied, and '>' switches it
-                // back on only after, so both brackets are dropped. For example "a<b>c" gives
-                // "ac". An unmatched '<' drops everything after it.
-                if (charActive == '<')
+                // A '<' that opens a tag (a letter or '/' after it, and a '>' later on) switches
+                // writing off before the character is copied, and '>' switches it back on only
+                // after, so both brackets are dropped. For example "a<b>c" gives "ac". Any other
+                // '<' is a less-than sign of the text and is copied.
+                if (charActive == '<' && input.IndexOf('>', i) > i && (char.IsLetter(input[i + 1]) || input[i + 1] == '/'))
                     bWriting = false;
 
                 if (bWriting)

@@ -10,6 +10,7 @@ namespace klipboardtranslator
         public void MarkupIsDroppedAndEntitiesDecoded()
         {
             Assert.Equal("Hello World & more", new Translator("auto|en").TranslateText("Hola <b>mundo</b> & más"));
+            Assert.Equal("If 3 < 5 and 7 > 2, x<and is small", new Translator("auto|en").TranslateText("Si 3 < 5 y 7 > 2, x<y es pequeño"));
         }
 
         [Fact]
