@@ -103,7 +103,7 @@ namespace klipboardtranslator
             // Reading this.Handle here creates the window handle, so the hotkey is tied to this
             // form. WndProc recognises it by MYKEYID, and the key combination is Ctrl+Shift+C.
             RegisterHotKey(this.Handle, MYKEYID, MOD_CONTROL | MOD_SHIFT, Keys.C);
-            FormClosing += new FormClosingEventHandler(Form1_FormClosing);
+            FormClosing += new FormClosingEventHandler(MainForm_FormClosing);
         }
 
         private void OnShortcutAction()
@@ -148,7 +148,7 @@ namespace klipboardtranslator
             base.WndProc(ref m);
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Frees the system-wide Ctrl+Shift+C combination so that other programs can use it
             // after this window closes.
