@@ -68,13 +68,13 @@ namespace klipboardtranslator
             }
 
             //check if the HTML contains the delimiters
-            bool BIsHtmlOk = true;
+            bool bIsHtmlOk = true;
             // Both markers must be present, or nothing is cut out and the method throws instead.
-            BIsHtmlOk &= strContents.Contains(strFirstDelimiter);
-            BIsHtmlOk &= strContents.Contains(strLastDelimeter);
+            bIsHtmlOk &= strContents.Contains(strFirstDelimiter);
+            bIsHtmlOk &= strContents.Contains(strLastDelimeter);
 
             //if it does, process it
-            if (BIsHtmlOk)
+            if (bIsHtmlOk)
             {
                 //translation starts right after this point
                 iIndOfFirstDel = (strContents.IndexOf(strFirstDelimiter) + strFirstDelimiter.Length);
