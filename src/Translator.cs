@@ -16,7 +16,7 @@ namespace klipboardtranslator
         private string strTranslationLinkEnd;
 
         private string strFirstDelimiter;   //translation starts here
-        private string strLastDelimeter;    //translation ends here
+        private string strLastDelimiter;    //translation ends here
 
         private string strLanguagePair;
 
@@ -38,7 +38,7 @@ namespace klipboardtranslator
 
             //we don't need the whole HTML page, because it changes and it's hard to programatically process it);
             //we want only the semi clean translation.
-            strLastDelimeter = "><div id=sug_exp>";
+            strLastDelimiter = "><div id=sug_exp>";
 
             //language pair, eg. "auto|en" (source language auto-detect, translate into English)
             this.strLanguagePair = strLanguagePair;
@@ -71,7 +71,7 @@ namespace klipboardtranslator
             bool bIsHtmlOk = true;
             // Both markers must be present, or nothing is cut out and the method throws instead.
             bIsHtmlOk &= strContents.Contains(strFirstDelimiter);
-            bIsHtmlOk &= strContents.Contains(strLastDelimeter);
+            bIsHtmlOk &= strContents.Contains(strLastDelimiter);
 
             //if it does, process it
             if (bIsHtmlOk)
@@ -79,7 +79,7 @@ namespace klipboardtranslator
                 //translation starts right after this point
                 iIndOfFirstDel = (strContents.IndexOf(strFirstDelimiter) + strFirstDelimiter.Length);
                 //this is where the translation ends
-                iIndOfSecondDel = strContents.IndexOf(strLastDelimeter);
+                iIndOfSecondDel = strContents.IndexOf(strLastDelimiter);
                 // The length is the end marker's position minus the first character after the
                 // start marker, so the end marker must come after the start marker. Only the first
                 // occurrence of each marker is used.
